@@ -25,6 +25,7 @@ namespace DigitalPhotoManagementSystem
         private SkinUI skinUI1;
         public DigitalPhotoManagementSystem.ViewModel.User user;
         private Button button1;
+        private Button button2;
         private Button button3;
         private Button button4;
         private Button button5;
@@ -81,10 +82,10 @@ namespace DigitalPhotoManagementSystem
                     command2.Dispose();
                     if (!Directory.Exists(this.pc.applianciationPath + @"\PilyAlbum"))
                     {
-                        Directory.CreateDirectory(this.pc.applianciationPath + @"\PilyAlbum");
+                        Directory.CreateDirectory(this.pc.applianciationPath + @"\Album");
                         if (MessageBox.Show("相册文件夹被被移往别处，系统将在原路径下重新创建一个，是否选择对相册进行加密？", "是否加密", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                         {
-                            this.pc.JiaMi(this.pc.applianciationPath + @"\PilyAlbum");
+                            this.pc.JiaMi(this.pc.applianciationPath + @"\Album");
                             OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 1, connection);
                             command3.ExecuteNonQuery();
                             command3.Dispose();
@@ -131,6 +132,7 @@ namespace DigitalPhotoManagementSystem
         {
             base.Hide();
             new Registration().ShowDialog();
+            base.Show();
         }
 
         private void button4_Click(object sender, EventArgs e)
@@ -169,6 +171,7 @@ namespace DigitalPhotoManagementSystem
             this.textBox3 = new TextBox();
             this.pictureBox1 = new PictureBox();
             this.button1 = new Button();
+            this.button2 = new Button();
             this.button3 = new Button();
             this.button4 = new Button();
             this.button5 = new Button();
@@ -229,6 +232,13 @@ namespace DigitalPhotoManagementSystem
             this.button1.Text = "登录";
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new EventHandler(this.button1_Click);
+            this.button2.Location = new Point(9, 0xc1);
+            this.button2.Name = "button2";
+            this.button2.Size = new Size(0x4b, 0x17);
+            this.button2.TabIndex = 9;
+            this.button2.Text = "注册";
+            this.button2.UseVisualStyleBackColor = true;
+            this.button2.Click += new EventHandler(this.button2_Click);
             this.button3.Font = new Font("宋体", 7f);
             this.button3.Location = new Point(0x125, 0xa3);
             this.button3.Name = "button3";
@@ -282,6 +292,7 @@ namespace DigitalPhotoManagementSystem
             base.Controls.Add(this.button5);
             base.Controls.Add(this.button4);
             base.Controls.Add(this.button3);
+            base.Controls.Add(this.button2);
             base.Controls.Add(this.button1);
             base.Controls.Add(this.pictureBox1);
             base.Controls.Add(this.textBox3);

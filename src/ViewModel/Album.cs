@@ -1,0 +1,7 @@
+namespace DigitalPhotoManagementSystem.ViewModel
+{
+    public class Album
+    {
+        public string AlbumName { get; set; }
+    }
+}
