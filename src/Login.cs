@@ -82,10 +82,10 @@ namespace DigitalPhotoManagementSystem
                     command2.Dispose();
                     if (!Directory.Exists(this.pc.applianciationPath + @"\PilyAlbum"))
                     {
-                        Directory.CreateDirectory(this.pc.applianciationPath + @"\Album");
+                        Directory.CreateDirectory(this.pc.applianciationPath + @"\PilyAlbum");
                         if (MessageBox.Show("相册文件夹被被移往别处，系统将在原路径下重新创建一个，是否选择对相册进行加密？", "是否加密", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                         {
-                            this.pc.JiaMi(this.pc.applianciationPath + @"\Album");
+                            this.pc.JiaMi(this.pc.applianciationPath + @"\PilyAlbum");
                             OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 1, connection);
                             command3.ExecuteNonQuery();
                             command3.Dispose();
