@@ -14,6 +14,9 @@ namespace DigitalPhotoManagementSystem.Tests
         public static readonly PublicClass Pc = new PublicClass();
         public static readonly string Album = Pc.applianciationPath + @"\PilyAlbum";
 
+        // The database file, as the connection string's last part (Data Source=...) names it.
+        public static readonly string Database = Pc.connectionString.Split('=').Last();
+
         public static T Get<T>(Form form, string name) where T : Control
         {
             return (T) form.Controls[name];
@@ -89,7 +92,7 @@ namespace DigitalPhotoManagementSystem.Tests
             {
                 form.Dispose();
             }
-            File.Delete(Path.Combine(Pc.applianciationPath, "PhotoAlbum.mdb"));
+            File.Delete(Database);
             if (Directory.Exists(Album))
             {
                 Directory.Delete(Album, true);
@@ -104,7 +107,7 @@ namespace DigitalPhotoManagementSystem.Tests
         public static object Sql(params string[] sql)
         {
             object result = null;
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(Pc.applianciationPath, "PhotoAlbum.mdb")))
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + Database))
             {
                 connection.Open();
                 foreach (string text in sql)
