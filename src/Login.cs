@@ -89,7 +89,7 @@ namespace DigitalPhotoManagementSystem
                             OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 1, connection);
                             command3.ExecuteNonQuery();
                             command3.Dispose();
-                            MessageBox.Show("加密相册成功,如用户想取消加密可点击Home页面中的“解密文件夹”按钮,P.S相册所在路径：" + this.pc.applianciationPath + @"\Album");
+                            MessageBox.Show("加密相册成功,如用户想取消加密可点击Home页面中的“解密文件夹”按钮,P.S相册所在路径：" + this.pc.applianciationPath + @"\PilyAlbum");
                         }
                         else
                         {
@@ -97,8 +97,8 @@ namespace DigitalPhotoManagementSystem
                             command4.ExecuteNonQuery();
                             command4.Dispose();
                         }
-                        connection.Close();
                     }
+                    connection.Close();
                     base.Hide();
                     Waiting waiting = new Waiting();
                     waiting.Show();

@@ -21,7 +21,9 @@ namespace DigitalPhotoManagementSystem
             Bitmap bitmap = new Bitmap(0x3d, 0x15);
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.Clear(Color.White);
-            graphics.DrawString(code, new Font("Arial", 12f, FontStyle.Bold | FontStyle.Italic), Brushes.DarkBlue, 3f, 1f);
+            Font font = new Font("Arial", 12f, FontStyle.Bold | FontStyle.Italic);
+            graphics.DrawString(code, font, Brushes.DarkBlue, 3f, 1f);
+            font.Dispose();
             graphics.Dispose();
             MemoryStream stream = new MemoryStream();
             bitmap.Save(stream, ImageFormat.Png);

@@ -60,6 +60,7 @@ namespace DigitalPhotoManagementSystem
                 reader.Close();
                 if (string.IsNullOrEmpty(friendId))
                 {
+                    connection.Close();
                     MessageBox.Show("请先添加好友");
                 }
                 else
@@ -70,6 +71,10 @@ namespace DigitalPhotoManagementSystem
                     {
                         photoIds[photoIdCount] = Convert.ToString(reader2["PhotoId"]);
                         photoIdCount++;
+                        if (photoIdCount == photoIds.Length)
+                        {
+                            Array.Resize(ref photoIds, photoIdCount * 2);
+                        }
                     }
                     reader2.Close();
                     while (photoIdCount >= 0)
@@ -82,6 +87,10 @@ namespace DigitalPhotoManagementSystem
                             {
                                 photoUrls[photoUrlCount] = Convert.ToString(reader3["PhotoUrl"]);
                                 photoUrlCount++;
+                                if (photoUrlCount == photoUrls.Length)
+                                {
+                                    Array.Resize(ref photoUrls, photoUrlCount * 2);
+                                }
                             }
                             reader3.Close();
                         }
@@ -104,7 +113,7 @@ namespace DigitalPhotoManagementSystem
                                     string photoUrl = photoUrls[index];
                                     string photoName = photoUrl.Substring(photoUrl.LastIndexOf(@"\") + 1);
                                     this.imageList1.Images.Add(image);
-                                    this.listView1.Items.Add(photoName, this.imageList1.Images.Count - 1);
+                                    this.listView1.Items.Add(photoUrl, photoName, this.imageList1.Images.Count - 1);
                                 }
                             }
                         }
@@ -121,8 +130,8 @@ namespace DigitalPhotoManagementSystem
             {
                 OleDbConnection connection = new OleDbConnection(this.pc.connectionString);
                 connection.Open();
-                OleDbCommand command = new OleDbCommand("SELECT TOP 1 * FROM [Photos],[Album] WHERE [PhotoName] like ? AND [Photos].[AlbumId]=[Album].[AlbumId]", connection);
-                command.Parameters.AddWithValue("@PhotoName", "%" + this.listView1.SelectedItems[0].Text + "%");
+                OleDbCommand command = new OleDbCommand("SELECT TOP 1 * FROM [Photos],[Album] WHERE [PhotoUrl]=? AND [Photos].[AlbumId]=[Album].[AlbumId]", connection);
+                command.Parameters.AddWithValue("@PhotoUrl", this.listView1.SelectedItems[0].Name);
                 OleDbDataReader reader = command.ExecuteReader();
                 if (reader.Read())
                 {

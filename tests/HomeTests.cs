@@ -14,17 +14,17 @@ namespace DigitalPhotoManagementSystem.Tests
         private readonly User amy = new User { Id = 1, UserName = "amy" };
 
         // amy's friend Bob is on photos a.png and b.png of album Trip, her friend Carol on none;
-        // Dan is another user's friend, on c.png.
+        // Dan is another user's friend, on ab.png.
         public HomeTests()
         {
-            string[] photos = { "a.png", "b.png", "c.png" };
+            string[] photos = { "ab.png", "a.png", "b.png" };
             string trip = Ui.Album + @"\Trip\";
             Ui.Fresh(
                 "INSERT INTO LoginUser VALUES (1, 'amy', 'pw', NULL, 1)",
                 "INSERT INTO Friends VALUES (1, 'Bob', 1), (2, 'Carol', 1), (3, 'Dan', 2)",
                 "INSERT INTO Album VALUES (1, 'Trip')",
-                "INSERT INTO Photos VALUES (1, 'a.png', '" + trip + "a.png', 1), (2, 'b.png', '" + trip + "b.png', 1), (3, 'c.png', '" + trip + "c.png', 1)",
-                "INSERT INTO Temporary_PhotoAndFriend VALUES (1, 1), (2, 1), (3, 3)");
+                "INSERT INTO Photos VALUES (1, 'ab.png', '" + trip + "ab.png', 1), (2, 'a.png', '" + trip + "a.png', 1), (3, 'b.png', '" + trip + "b.png', 1)",
+                "INSERT INTO Temporary_PhotoAndFriend VALUES (1, 3), (2, 1), (3, 1)");
             for (int i = 0; i < photos.Length; i++)
             {
                 using (Bitmap bitmap = new Bitmap(10 * (i + 1), 10))
@@ -61,6 +61,18 @@ namespace DigitalPhotoManagementSystem.Tests
         }
 
         [Fact]
+        public void SearchShowsAFriendOnFiftyPhotos()
+        {
+            for (int id = 4; id < 52; id++)
+            {
+                Ui.Sql("INSERT INTO Photos SELECT " + id + ", PhotoName, PhotoUrl, AlbumId FROM Photos WHERE PhotosId = 3", "INSERT INTO Temporary_PhotoAndFriend VALUES (" + id + ", 1)");
+            }
+            SearchPhotoByFriend search = this.Search("Bob");
+            Assert.Empty(Ui.Run(() => Ui.Click(search, "button1")));
+            Assert.Equal(50, Names(search).Length);
+        }
+
+        [Fact]
         public void SearchTellsWhatIsMissing()
         {
             SearchPhotoByFriend search = this.Search("");
@@ -81,9 +93,8 @@ namespace DigitalPhotoManagementSystem.Tests
             list.Items.Cast<ListViewItem>().Single(item => item.Text == "b.png").Selected = true;
             typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
             GalleryPhotoView view = Ui.Open<GalleryPhotoView>();
-            Assert.Equal(new Size(20, 10), Ui.Get<PictureBox>(view, "pictureBox1").Image.Size);
-            Assert.Contains("Trip", Ui.Get<Label>(view, "label1").Text);
-            Assert.Contains("b.png", Ui.Get<Label>(view, "label1").Text);
+            Assert.Equal(new Size(30, 10), Ui.Get<PictureBox>(view, "pictureBox1").Image.Size);
+            Assert.Equal("Trip / b.png", Ui.Get<Label>(view, "label1").Text);
             Assert.Empty(Ui.Run(view.Close));
             Assert.True(view.IsDisposed);
             Assert.True(search.Visible);

@@ -66,7 +66,7 @@ namespace DigitalPhotoManagementSystem.Tests
             Ui.Fresh("INSERT INTO LoginUser (UserName, Password) VALUES ('amy', 'pw')");
             Login login = Open();
             Fill(login, "amy", "pw", (string) Ui.Field(login, "ConfirmCode"));
-            Assert.Equal(2, Ui.Run(() => Ui.Click(login, "button1"), DialogResult.OK).Count);
+            Assert.EndsWith(Ui.Album, Ui.Run(() => Ui.Click(login, "button1"), DialogResult.OK)[1]);
             Assert.Equal(DialogResult.OK, login.DialogResult);
             Assert.Equal(1L, login.user.Id);
             Assert.Equal("amy", login.user.UserName);
