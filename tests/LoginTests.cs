@@ -3,6 +3,7 @@
 namespace DigitalPhotoManagementSystem.Tests
 {
     using System;
+    using System.Collections.Generic;
     using System.Drawing;
     using System.IO;
     using System.Windows.Forms;
@@ -66,7 +67,9 @@ namespace DigitalPhotoManagementSystem.Tests
             Ui.Fresh("INSERT INTO LoginUser (UserName, Password) VALUES ('amy', 'pw')");
             Login login = Open();
             Fill(login, "amy", "pw", (string) Ui.Field(login, "ConfirmCode"));
-            Assert.EndsWith(Ui.Album, Ui.Run(() => Ui.Click(login, "button1"), DialogResult.OK)[1]);
+            List<string> texts = Ui.Run(() => Ui.Click(login, "button1"), DialogResult.OK);
+            Assert.Equal(2, texts.Count);
+            Assert.EndsWith(Ui.Album, texts[1]);
             Assert.Equal(DialogResult.OK, login.DialogResult);
             Assert.Equal(1L, login.user.Id);
             Assert.Equal("amy", login.user.UserName);
