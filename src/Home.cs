@@ -30,14 +30,14 @@ namespace DigitalPhotoManagementSystem
 
         private void button2_Click(object sender, EventArgs e)
         {
-            this.pc.JieMi(this.pc.applianciationPath + @"\PilyAlbum");
+            this.pc.JieMi(this.pc.applicationPath + @"\PilyAlbum");
             OleDbConnection connection = new OleDbConnection(this.pc.connectionString);
             connection.Open();
             OleDbCommand command = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 0, connection);
             command.ExecuteNonQuery();
             command.Dispose();
             connection.Close();
-            MessageBox.Show("解密文件夹成功,相册所在路径：" + this.pc.applianciationPath + @"\PilyAlbum");
+            MessageBox.Show("解密文件夹成功,相册所在路径：" + this.pc.applicationPath + @"\PilyAlbum");
         }
 
         private void Home_FormClosing(object sender, FormClosingEventArgs e)

@@ -80,16 +80,16 @@ namespace DigitalPhotoManagementSystem
                     OleDbCommand command2 = new OleDbCommand("Update [LoginUser] SET [UserLoginTime]='" + DateTime.Now + "' Where [LoginUserId]=" + this.user.Id, connection);
                     command2.ExecuteNonQuery();
                     command2.Dispose();
-                    if (!Directory.Exists(this.pc.applianciationPath + @"\PilyAlbum"))
+                    if (!Directory.Exists(this.pc.applicationPath + @"\PilyAlbum"))
                     {
-                        Directory.CreateDirectory(this.pc.applianciationPath + @"\PilyAlbum");
+                        Directory.CreateDirectory(this.pc.applicationPath + @"\PilyAlbum");
                         if (MessageBox.Show("相册文件夹被被移往别处，系统将在原路径下重新创建一个，是否选择对相册进行加密？", "是否加密", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                         {
-                            this.pc.JiaMi(this.pc.applianciationPath + @"\PilyAlbum");
+                            this.pc.JiaMi(this.pc.applicationPath + @"\PilyAlbum");
                             OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 1, connection);
                             command3.ExecuteNonQuery();
                             command3.Dispose();
-                            MessageBox.Show("加密相册成功,如用户想取消加密可点击Home页面中的“解密文件夹”按钮,P.S相册所在路径：" + this.pc.applianciationPath + @"\PilyAlbum");
+                            MessageBox.Show("加密相册成功,如用户想取消加密可点击Home页面中的“解密文件夹”按钮,P.S相册所在路径：" + this.pc.applicationPath + @"\PilyAlbum");
                         }
                         else
                         {

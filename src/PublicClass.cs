@@ -8,12 +8,12 @@ namespace DigitalPhotoManagementSystem
     public class PublicClass
     {
         // The program's folder, as Application.StartupPath gives it, but also right under a test host.
-        public string applianciationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+        public string applicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
         public string connectionString;
 
         public PublicClass()
         {
-            this.connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(this.applianciationPath, "PhotoAlbum.mdb");
+            this.connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(this.applicationPath, "PhotoAlbum.mdb");
         }
 
         public Stream CreateConfirmCode(string code)

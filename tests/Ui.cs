@@ -12,7 +12,7 @@ namespace DigitalPhotoManagementSystem.Tests
     internal static class Ui
     {
         public static readonly PublicClass Pc = new PublicClass();
-        public static readonly string Album = Pc.applianciationPath + @"\PilyAlbum";
+        public static readonly string Album = Pc.applicationPath + @"\PilyAlbum";
 
         // The database file, as the connection string's last part (Data Source=...) names it.
         public static readonly string Database = Pc.connectionString.Split('=').Last();
@@ -99,7 +99,7 @@ namespace DigitalPhotoManagementSystem.Tests
             }
             if (sql.Length > 0)
             {
-                Sql(File.ReadAllText(Path.Combine(Pc.applianciationPath, "Schema.sql")));
+                Sql(File.ReadAllText(Path.Combine(Pc.applicationPath, "Schema.sql")));
                 Sql(sql);
             }
         }
