@@ -59,7 +59,7 @@ namespace DigitalPhotoManagementSystem
                 this.user = new DigitalPhotoManagementSystem.ViewModel.User();
                 OleDbConnection connection = new OleDbConnection(this.pc.connectionString);
                 connection.Open();
-                bool flag = true;
+                bool userFound = true;
                 OleDbCommand command = new OleDbCommand("SELECT * FROM [LoginUser] WHERE [UserName]=? AND [Password]=?", connection);
                 command.Parameters.AddWithValue("@UserName", this.textBox1.Text);
                 command.Parameters.AddWithValue("@Password", this.textBox2.Text);
@@ -72,10 +72,10 @@ namespace DigitalPhotoManagementSystem
                 else
                 {
                     MessageBox.Show("用户名或密码错误");
-                    flag = false;
+                    userFound = false;
                 }
                 reader.Close();
-                if (flag)
+                if (userFound)
                 {
                     OleDbCommand command2 = new OleDbCommand("Update [LoginUser] SET [UserLoginTime]='" + DateTime.Now + "' Where [LoginUserId]=" + this.user.Id, connection);
                     command2.ExecuteNonQuery();
