@@ -33,8 +33,7 @@ namespace DigitalPhotoManagementSystem
         public Login()
         {
             this.InitializeComponent();
-            Random random = new Random();
-            this.ConfirmCode = random.Next(0x3e8, 0x270f).ToString();
+            this.ConfirmCode = new Random().Next(1000, 9999).ToString();
             this.pictureBox1.Image = Image.FromStream(this.pc.CreateConfirmCode(this.ConfirmCode));
         }
 
@@ -43,15 +42,13 @@ namespace DigitalPhotoManagementSystem
             if (string.IsNullOrEmpty(this.textBox1.Text) || string.IsNullOrEmpty(this.textBox2.Text))
             {
                 MessageBox.Show("请输入用户名及密码");
-                Random random4 = new Random();
-                this.ConfirmCode = random4.Next(0x3e8, 0x270f).ToString();
+                this.ConfirmCode = new Random().Next(1000, 9999).ToString();
                 this.pictureBox1.Image = Image.FromStream(this.pc.CreateConfirmCode(this.ConfirmCode));
             }
             else if (string.IsNullOrEmpty(this.textBox3.Text))
             {
                 MessageBox.Show("请输入验证码");
-                Random random3 = new Random();
-                this.ConfirmCode = random3.Next(0x3e8, 0x270f).ToString();
+                this.ConfirmCode = new Random().Next(1000, 9999).ToString();
                 this.pictureBox1.Image = Image.FromStream(this.pc.CreateConfirmCode(this.ConfirmCode));
             }
             else if (this.textBox3.Text == this.ConfirmCode)
@@ -104,7 +101,7 @@ namespace DigitalPhotoManagementSystem
                     waiting.Show();
                     waiting.Activate();
                     Application.DoEvents();
-                    Thread.Sleep(0x3e8);
+                    Thread.Sleep(1000);
                     waiting.Close();
                     waiting.Dispose();
                     base.DialogResult = DialogResult.OK;
@@ -123,8 +120,7 @@ namespace DigitalPhotoManagementSystem
 
         private void button3_Click(object sender, EventArgs e)
         {
-            Random random = new Random();
-            this.ConfirmCode = random.Next(0x3e8, 0x270f).ToString();
+            this.ConfirmCode = new Random().Next(1000, 9999).ToString();
             this.pictureBox1.Image = Image.FromStream(this.pc.CreateConfirmCode(this.ConfirmCode));
         }
 
