@@ -33,7 +33,7 @@ namespace DigitalPhotoManagementSystem
             this.pc.JieMi(this.pc.applicationPath + @"\PilyAlbum");
             OleDbConnection connection = new OleDbConnection(this.pc.connectionString);
             connection.Open();
-            OleDbCommand command = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 0, connection);
+            OleDbCommand command = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=0", connection);
             command.ExecuteNonQuery();
             command.Dispose();
             connection.Close();

@@ -83,14 +83,14 @@ namespace DigitalPhotoManagementSystem
                         if (MessageBox.Show("相册文件夹被被移往别处，系统将在原路径下重新创建一个，是否选择对相册进行加密？", "是否加密", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
                         {
                             this.pc.JiaMi(this.pc.applicationPath + @"\PilyAlbum");
-                            OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 1, connection);
+                            OleDbCommand command3 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=1", connection);
                             command3.ExecuteNonQuery();
                             command3.Dispose();
                             MessageBox.Show("加密相册成功,如用户想取消加密可点击Home页面中的“解密文件夹”按钮,P.S相册所在路径：" + this.pc.applicationPath + @"\PilyAlbum");
                         }
                         else
                         {
-                            OleDbCommand command4 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=" + 0, connection);
+                            OleDbCommand command4 = new OleDbCommand("Update [LoginUser] set [IsEncrypted]=0", connection);
                             command4.ExecuteNonQuery();
                             command4.Dispose();
                         }
